@@ -276,12 +276,12 @@ namespace MelvoVex.LaMP
         }
 
         /// <summary>
-        /// Integer division leaves whole seconds, e.g. 2500 ms becomes 2; the value goes to
-        /// SetPositions in the graph's current time format.
+        /// SetPositions takes the graph's default time format, 100-nanosecond units, e.g. 2500 ms
+        /// becomes 25,000,000.
         /// </summary>
         public void Seek(int startPos_msec)
         {
-            DsLong pos = new DsLong(startPos_msec / 1000);
+            DsLong pos = new DsLong(startPos_msec * 10000L);
             mediaSeeking.SetPositions(pos, AMSeekingSeekingFlags.AbsolutePositioning, null, AMSeekingSeekingFlags.NoPositioning);
         }
 

@@ -89,3 +89,16 @@ namespace MelvoVex.LaMP
 		}
 	}
 }
+
+namespace MelvoVex.LaMP
+{
+	public enum PlayState { None, Opened, Running, Paused, Stopped, Error };
+
+	public delegate void OpenMediaEventHandler(object sender, OpenMediaEventArgs e);
+	public delegate void PlayMediaEventHandler(object sender, PlayMediaEventArgs e);
+	public delegate void PauseMediaEventHandler(object sender, PauseMediaEventArgs e);
+	public delegate void StopMediaEventHandler(object sender, StopMediaEventArgs e);
+	public delegate void CloseMediaEventHandler(object sender, CloseMediaEventArgs e);
+	public delegate void ErrorMediaEventHandler(object sender, ErrorMediaEventArgs e);
+	public delegate void StateMediaEventHandler(object sender, StateMediaEventArgs e);
+}

@@ -2,9 +2,35 @@ using System;
 using System.Diagnostics;
 using System.Globalization;
 using System.IO;
+using System.Threading;
+using System.Windows.Forms;
 
 namespace MelvoVex.LaMP
 {
+		static class Program
+		{
+				/// <summary>
+				/// The clip update from the program's site, filled in the background at start.
+				/// </summary>
+				public static LampUpdater lampUpdater;
+
+				[STAThread]
+				static void Main()
+				{
+						Thread.CurrentThread.CurrentUICulture = TaskInfo.ti.ci;
+						Globals.ii = InstallInfoFile.InitInstallInfoFile();
+
+						lampUpdater = new LampUpdater();
+						Thread thUpdate = new Thread(new YtvUpdater(lampUpdater).LoadNewYtvIDs);
+						thUpdate.IsBackground = true;
+						thUpdate.Start();
+
+						Application.EnableVisualStyles();
+						Application.SetCompatibleTextRenderingDefault(false);
+						Application.Run(new FrmMain());
+				}
+		}
+
 		public class TaskInfo
 		{
 				public string appLang;
