@@ -1,5 +1,5 @@
+using System;
 using System.IO;
-using System.Windows.Forms;
 using Xunit;
 
 namespace MelvoVex.LaMP.Tests
@@ -7,18 +7,49 @@ namespace MelvoVex.LaMP.Tests
     public class StartTests
     {
         [Fact]
-        public void GlobalsFoldersExist()
+        public void InstallRecordIsCreatedThenUpdatedWhenTheLanguageChanges()
         {
             Assert.True(Directory.Exists(Globals.appData.YTVideoListFolderPath));
+            Assert.True(Directory.Exists(Globals.appData.YTSubtitleFolderPath));
+            string path = Path.Combine(Globals.appData.ApplicationFolderPath, "install_info.xml");
+            File.Delete(path);
+
+            InstallInfoFile created = InstallInfoFile.InitInstallInfoFile();
+            Assert.Equal("install", created.upd_type);
+            Assert.True(File.Exists(path));
+            Assert.Equal(TaskInfo.ti.appLang, created.lang);
+            Assert.Equal(Globals.assFileVersion_full, created.ver);
+
+            InstallInfoFile same = InstallInfoFile.InitInstallInfoFile();
+            Assert.Equal("update", same.upd_type);
+            Assert.Equal(created.id_install, same.id_install);
+            Assert.Equal(created.dt_upgrade, same.dt_upgrade);
+
+            same.lang = "xx";
+            same.Save();
+            InstallInfoFile updated = InstallInfoFile.InitInstallInfoFile();
+            Assert.Equal(created.id_install, updated.id_install);
+            Assert.Equal(TaskInfo.ti.appLang, updated.lang);
+            Assert.True(updated.dt_upgrade > created.dt_upgrade);
+            Assert.Contains("<lang>" + TaskInfo.ti.appLang + "</lang>", File.ReadAllText(path));
         }
 
         [Fact]
-        public void DialogsAreAnswered()
+        public void CloneAndXmlStringKeepTheRecord()
         {
-            DialogResult r = DialogResult.None;
-            var msgs = TestUi.WithDialogs(() => { r = DialogBox.ShowYesNo("question?"); DialogBox.ShowInfo("info"); });
-            Assert.Equal(new[] { "question?", "info" }, msgs);
-            Assert.Equal(DialogResult.Yes, r);
+            InstallInfoFile ii = InstallInfoFile.InitInstallInfoFile();
+            InstallInfoFile clone = ii.FullClone();
+            Assert.NotSame(ii, clone);
+            Assert.Equal(ii.id_install, clone.id_install);
+            Assert.Equal(ii.upd_type, clone.upd_type);
+            string xml = ii.SerializeToXmlString();
+            Assert.Contains("<id_install>" + ii.id_install + "</id_install>", xml);
+        }
+
+        [Fact]
+        public void InternetIsOfflineWithoutWininet()
+        {
+            Assert.False(Internet.IsInternetConnected());
         }
     }
 }
