@@ -18,21 +18,16 @@ namespace MelvoVex.LaMP
 
         void Open();
         void Play();
-        void Play(int startPos_msec);
         void Pause();
         void Stop();
         void Close();
-        void Seek(int startPos_msec);
         void SetCurrentPosition(int curPos_msec);
         int GetCurrentPosition();
         int GetDuration();
-        int GetVolume();
-        void SetVolume(int volume_percent);
         int IncDecVolume(int plusminus_percent);
         void SetMute(bool setMute);
         void SetFullScreen(bool setFull);
         void ResizeVideoByControl(Size ctrlParentSize);
-        void ResizeVideoByControl(Size ctrlParentSize, int deltaTop);
         void EnableAudioTrack(int id);
         Dictionary<int, string> audioTracks { get; }
         List<KeyValuePair<string, SubStoreType>> GetSubtitlesAllPaths();
