@@ -728,7 +728,7 @@ namespace MelvoVex.LaMP
             Boolean cond = false;
             // The path is built the same way Directory.GetFiles returns it, so it must match the
             // dictionary key exactly. Clips without a known file are treated as created today.
-            String ytvPath = Globals.appData.YTVideoListFolderPath + "\\" + id_video + Globals.extFOK;
+            String ytvPath = Path.Combine(Globals.appData.YTVideoListFolderPath, id_video + Globals.extFOK);
             if (ytvFiles_dtCreation.ContainsKey(ytvPath))
                 cond = ((DateFilter)cboCalendar.SelectedItem).dt == ytvFiles_dtCreation[ytvPath].Date;
             else
