@@ -565,6 +565,7 @@ namespace MelvoVex.LaMP
                 else if (lvVideo.SelectedItems.Count > 1)
                 {
                     DialogBox.ShowWarning(String.Format(MelvoVex.LaMP.Properties.Resources.strFrmYTTooManySelectedLines, lvVideo.SelectedItems.Count));
+                    DialogResult = DialogResult.None;
                     return;
                 }
             }
@@ -607,6 +608,10 @@ namespace MelvoVex.LaMP
 
         private void menuShowOnDate_DropDownItemClicked(object sender, ToolStripItemClickedEventArgs e)
         {
+            // ApplyFilter reads the date from the check box and the combo: a date item sets both
+            // (its Tag is the combo's item), "show all" clears the check box.
+            if (e.ClickedItem.Tag != null) cboCalendar.SelectedItem = e.ClickedItem.Tag;
+            chboxShowDate.Checked = e.ClickedItem.Tag != null;
             Boolean first_check = false;
             foreach (Object obj in menuShowOnDate.DropDownItems)
             {

@@ -150,7 +150,7 @@ namespace MelvoVex.LaMP.Tests
         [InlineData("category", "ac")]
         [InlineData("date combo", "b")]
         [InlineData("date combo today", "a")]
-        [InlineData("date menu", "b", Skip = "menuShowOnDate_DropDownItemClicked only ticks the item; ApplyFilter never reads it")]
+        [InlineData("date menu", "b")]
         [InlineData("not published", "ac")]
         public void FilterNarrowsTheRows(string filter, string expected)
         {
@@ -248,6 +248,7 @@ namespace MelvoVex.LaMP.Tests
                 : string.Format(Properties.Resources.strFrmYTTooManySelectedLines, 2);
             Assert.Equal(new[] { expected }, msgs);
             Assert.Null(form.selectedYTVideo);
+            Assert.Equal(DialogResult.None, form.DialogResult); // the list stays open
         }
 
         [Fact]
