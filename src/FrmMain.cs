@@ -97,6 +97,8 @@ namespace MelvoVex.LaMP
             if (player.currentState == PlayState.Error)
             {
                 player = null;
+                subFrames = new List<SubFrame>[] { new List<SubFrame>(), new List<SubFrame>() };
+                lblSub1.Text = lblSub2.Text = "";
                 EnablePlayback(false);
                 return;
             }
