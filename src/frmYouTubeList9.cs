@@ -554,9 +554,8 @@ namespace MelvoVex.LaMP
 
         private void btnOK_Click(object sender, EventArgs e)
         {
-            // DialogResult is set first. If more than one row is selected, the method returns
-            // before Close, so the form stays open and only a warning is shown.
-            DialogResult = DialogResult.OK;
+            // If more than one row is selected, the method returns before DialogResult is set, so
+            // the form stays open and only a warning is shown.
             if (lvVideo.SelectedItems.Count > 0)
             {
                 //--если записей НЕ больше одной
@@ -565,10 +564,10 @@ namespace MelvoVex.LaMP
                 else if (lvVideo.SelectedItems.Count > 1)
                 {
                     DialogBox.ShowWarning(String.Format(MelvoVex.LaMP.Properties.Resources.strFrmYTTooManySelectedLines, lvVideo.SelectedItems.Count));
-                    DialogResult = DialogResult.None;
                     return;
                 }
             }
+            DialogResult = DialogResult.OK;
             Close();
         }
 

@@ -199,6 +199,42 @@ namespace MelvoVex.LaMP.Tests
         }
 
         [Fact]
+        public void AddByIdDownloadsTheClipAndAsksBeforeOverwritingIt()
+        {
+            const string id = "kT5vQm2Lw8e"; // in stubs/data/youtube, with en, de and ru subtitles
+            string path = Path.Combine(Globals.appData.YTVideoListFolderPath, id + Globals.extFOK);
+            File.Delete(path);
+            Action<Form> addById = f =>
+            {
+                var rec = f as frmYouTubeRecord;
+                if (rec == null) return;
+                rec.txtId.Text = id;
+                rec.BeginInvoke((MethodInvoker)(() => { rec.btnGet.PerformClick(); rec.btnOK.PerformClick(); }));
+            };
+            try
+            {
+                using (new SiteServer())
+                {
+                    Open();
+                    Assert.Empty(TestUi.WithDialogs(() => Get<ToolStripMenuItem>("btnAdd").PerformClick(), addById));
+                    YTVideo stored = YTVideo.DeserializeYTVideoFromFile(path);
+                    Assert.Equal(new[] { "de", "en", "ru" }, stored.descOfSubtitles.Select(d => d.lang_code).OrderBy(c => c));
+                    ListViewItem row = List.Items.Cast<ListViewItem>().Single(i => ((YTVideo)i.Tag).id_video == id);
+                    Assert.Equal(stored.title, row.Text);
+                    Assert.Equal(stored.GetDuration_string(), row.SubItems[1].Text);
+
+                    List<string> msgs = TestUi.WithDialogs(() => Get<ToolStripMenuItem>("btnAdd").PerformClick(), addById);
+                    Assert.Equal(new[] { string.Format(Properties.Resources.strFrmYTList_ClipExist, stored.title) }, msgs);
+                    Assert.Single(List.Items.Cast<ListViewItem>(), i => ((YTVideo)i.Tag).id_video == id);
+                }
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
+
+        [Fact]
         public void RemoveDeletesTheSelectedClipsFileAndRowAfterYes()
         {
             Open();
