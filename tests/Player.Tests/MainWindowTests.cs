@@ -100,6 +100,9 @@ namespace MelvoVex.LaMP.Tests
                     w.btnTranslate.PerformClick();
                     Assert.Equal("Привет мир", w.lblTranslation.Text);
                 });
+#pragma warning disable 612
+                Assert.Equal("привет мир" + Environment.NewLine, BingTranslator.TranslateText("en", "ru", " hello world "));
+#pragma warning restore 612
             }
             finally
             {

@@ -185,6 +185,21 @@ namespace MelvoVex.LaMP.Tests
         }
 
         [Fact]
+        public void ClipXmlRoundTripsAndItsCloneIsDeep()
+        {
+            var ytv = new YTVideo { id_video = "kT5vQm2Lw8e", title = "T", dur = "95", video_lang = "en", published = true };
+            ytv.descOfSubtitles.Add(new YTVideo.DescOfSubtitle { lang_code = "en", name = "CC", sub_offset_ms = 300 });
+            YTVideo back = YTVideo.DeserializeYTVideoFromString(ytv.SerializeYTVideoToString());
+            Assert.Equal(ytv.SerializeYTVideoToString(), back.SerializeYTVideoToString());
+            Assert.Equal("en.CC", back.descOfSubtitles[0].GetSubID());
+            YTVideo clone = ytv.FullClone();
+            clone.descOfSubtitles[0].included = false;
+            Assert.True(ytv.descOfSubtitles[0].included);
+            Assert.Equal(300, clone.descOfSubtitles[0].sub_offset_ms);
+            Assert.Null(YTVideo.DeserializeYTVideoFromString("<broken"));
+        }
+
+        [Fact]
         public void ResponseXmlRoundTrips()
         {
             var r = new ResponseYtvUpdater("kT5vQm2Lw8e", "en") { err = "-3:x", selected = true, upd_time = new DateTime(2020, 1, 2, 3, 4, 5, DateTimeKind.Utc) };
