@@ -88,10 +88,7 @@ namespace MelvoVex.LaMP
 			return;
 		}
 	}
-}
 
-namespace MelvoVex.LaMP
-{
 	public enum PlayState { None, Opened, Running, Paused, Stopped, Error };
 
 	public delegate void OpenMediaEventHandler(object sender, OpenMediaEventArgs e);
