@@ -276,7 +276,7 @@ namespace MelvoVex.LaMP
         {
             int line = Array.IndexOf(cboSubs, sender);
             KeyValuePair<string, SubStoreType> key = SubKey(line);
-            subOffsets[line] = TimeSpan.FromMilliseconds(key.Key.Length > 0 ? player.GetSubOffset(key) : 0);
+            subOffsets[line] = TimeSpan.FromMilliseconds(player.GetSubOffset(key));
             ReadSubFrames(line);
             ShowPosition();
         }
