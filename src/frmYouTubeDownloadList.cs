@@ -10,7 +10,7 @@ namespace MelvoVex.LaMP
 {
     /// <summary>
     /// Downloads the clips whose YouTube ids are listed (one a line); OK gives those downloaded,
-    /// all with the category and video language chosen.
+    /// all with the category and video language chosen; where none is chosen, each keeps its own.
     /// </summary>
     public class frmYouTubeDownloadList : System.Windows.Forms.Form
     {
@@ -71,7 +71,8 @@ namespace MelvoVex.LaMP
             FrmMain.CboLanguage lang = cboLang.SelectedItem as FrmMain.CboLanguage;
             foreach (YTVideo ytv in lst_ytv.Values)
             {
-                ytv.category = cboCategory.Text.Trim();
+                if (cboCategory.Text.Trim().Length > 0)
+                    ytv.category = cboCategory.Text.Trim();
                 if (lang != null)
                     ytv.video_lang = lang.localeName;
             }

@@ -235,6 +235,45 @@ namespace MelvoVex.LaMP.Tests
         }
 
         [Fact]
+        public void DownloadListAddsTheClipsFoundWithTheirOwnCategoryAndReportsTheOthers()
+        {
+            const string id = "Nx0-emb4dQz"; // in stubs/data/youtube, category Music
+            string path = Path.Combine(Globals.appData.YTVideoListFolderPath, id + Globals.extFOK);
+            File.Delete(path);
+            string[] results = null;
+            Action<Form> download = f =>
+            {
+                var dl = f as frmYouTubeDownloadList;
+                if (dl == null) return;
+                dl.txtIds.Lines = new[] { id, "badid" };
+                dl.BeginInvoke((MethodInvoker)(() =>
+                {
+                    dl.btnDownload.PerformClick();
+                    results = dl.lstResult.Items.Cast<object>().Select(o => o.ToString()).ToArray();
+                    dl.btnOK.PerformClick();
+                }));
+            };
+            try
+            {
+                using (new SiteServer())
+                {
+                    Open();
+                    MethodInfo click = typeof(frmYouTubeList).GetMethod("btnSaveToLampForm_Click", BindingFlags.Instance | BindingFlags.NonPublic);
+                    Assert.Empty(TestUi.WithDialogs(() => click.Invoke(form, new object[] { null, EventArgs.Empty }), download));
+                    Assert.Equal(new[] { id + ": A concert recording (4:10)", "badid: download failed" }, results);
+                    Assert.Equal("Music", YTVideo.DeserializeYTVideoFromFile(path).category);
+                    ListViewItem row = List.Items.Cast<ListViewItem>().Single(i => ((YTVideo)i.Tag).id_video == id);
+                    Assert.Equal("Music", row.Group.Header);
+                    Assert.DoesNotContain(List.Items.Cast<ListViewItem>(), i => ((YTVideo)i.Tag).id_video == "badid");
+                }
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
+
+        [Fact]
         public void RemoveDeletesTheSelectedClipsFileAndRowAfterYes()
         {
             Open();

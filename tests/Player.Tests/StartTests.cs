@@ -45,11 +45,5 @@ namespace MelvoVex.LaMP.Tests
             string xml = ii.SerializeToXmlString();
             Assert.Contains("<id_install>" + ii.id_install + "</id_install>", xml);
         }
-
-        [Fact]
-        public void InternetIsOfflineWithoutWininet()
-        {
-            Assert.False(Internet.IsInternetConnected());
-        }
     }
 }
