@@ -1054,6 +1054,7 @@ namespace MelvoVex.LaMP
                 foreach (ResponseYtvUpdater ytvResp in Program.lampUpdater.ytvResponse)
                     if (ytvResp.selected)
                         lst.Add(ytvResp.id_video);
+                Program.lampUpdater.ytvResponse.Clear(); // answered: not offered again until the site is asked again
 
                 // This is an initial step on the progress bar at one ninth of the selected count;
                 // whole-number division gives 0 when fewer than 9 clips are selected.

@@ -52,6 +52,29 @@ namespace MelvoVex.LaMP.Tests
             return status.Text;
         }
 
+        /// <summary>
+        /// Opens the clip list, runs its update timer's tick and answers the offer with OK, if one
+        /// is made. Gives the number of offers made.
+        /// </summary>
+        static int OpenListAndTakeTheOffer()
+        {
+            int offers = 0;
+            using (var main = new FrmMain())
+            using (var list = new frmYouTubeList(main))
+            {
+                list.Show();
+                MethodInfo tick = typeof(frmYouTubeList).GetMethod("timerUpd_Tick", BindingFlags.Instance | BindingFlags.NonPublic);
+                TestUi.WithDialogs(() => tick.Invoke(list, new object[] { null, EventArgs.Empty }), f =>
+                {
+                    var upd = f as frmUpdateYtv;
+                    if (upd == null) return;
+                    offers++;
+                    upd.btnOK.PerformClick();
+                });
+            }
+            return offers;
+        }
+
         [Fact]
         public void UpdateOffersSiteClipsDownloadsThemInBulkAndClosesThePeriod()
         {
@@ -66,15 +89,20 @@ namespace MelvoVex.LaMP.Tests
             Assert.Equal("Suppe kochen", soup.title);
             Assert.Equal(new[] { "de", "en" }, soup.GetSubtitlesIDs(YTVideo.SubIncluding.All));
 
-            // The list moves dt_ytv_update when the period is closed; the next start reads it back.
-            Globals.ii.dt_ytv_update = DateTime.UtcNow;
-            Globals.ii.Save();
-            Globals.ii = InstallInfoFile.InitInstallInfoFile();
-            var later = new YTVideo { id_video = NewId(), video_lang = "ru" };
-            List<string> messages;
-            Publish(later, out messages);
+            string[] stored = offered.Select(r => Path.Combine(Globals.appData.YTVideoListFolderPath, r.id_video + Globals.extFOK)).ToArray();
             try
             {
+                // The list offers them once the update is done; OK stores them published and moves
+                // dt_ytv_update, which the next start reads back. Opened again, it offers nothing.
+                DateTime before = DateTime.UtcNow;
+                Assert.Equal(1, OpenListAndTakeTheOffer());
+                Assert.All(stored, f => Assert.True(YTVideo.DeserializeYTVideoFromFile(f).published));
+                Assert.True(Globals.ii.dt_ytv_update >= before);
+                Assert.Equal(0, OpenListAndTakeTheOffer());
+                Globals.ii = InstallInfoFile.InitInstallInfoFile();
+                var later = new YTVideo { id_video = NewId(), video_lang = "ru" };
+                List<string> messages;
+                Publish(later, out messages);
                 ResponseYtvUpdater only = Assert.Single(LoadNewYtvIDs());
                 Assert.Equal(later.id_video, only.id_video);
                 Assert.Equal("ru", only.lang_code);
@@ -83,6 +111,7 @@ namespace MelvoVex.LaMP.Tests
             {
                 Globals.ii.dt_ytv_update = DateTime.MinValue;
                 Globals.ii.Save();
+                Array.ForEach(stored, File.Delete);
             }
         }
 
