@@ -81,8 +81,11 @@ namespace MelvoVex.LaMP
                 return;
             }
 
+            // Close empties the path, so it is kept and set again for the new graph.
+            string path = this.mediaPathOrID;
             if (this.currentState != PlayState.None)
                 this.Close();
+            this.mediaPathOrID = path;
 
             // State is set before the graph is built, so Close can tear it down even if building
             // throws part way.
@@ -160,11 +163,11 @@ namespace MelvoVex.LaMP
                     hr = this.mediaControl.Stop();
 
                 this.currentState = PlayState.Stopped;
-                this.isAudioOnly = false;
                 this.isFullScreen = false;
                 mediaPathOrID = string.Empty;
 
                 this.CloseInterfaces();
+                this.isAudioOnly = false;
                 ClearFilters();
 
                 this.currentState = PlayState.None;
@@ -183,7 +186,7 @@ namespace MelvoVex.LaMP
             {
                 lock (this)
                 {
-                    if (!this.isAudioOnly)
+                    if (!this.isAudioOnly && this.videoWindow != null)
                     {
                         // put_Owner: https://msdn.microsoft.com/en-us/library/windows/desktop/dd376340(v=vs.85).aspx
                         // ASSERT (If this method is called after the put_Owner method was called)
@@ -221,8 +224,8 @@ namespace MelvoVex.LaMP
         }
 
         /// <summary>
-        /// Releases the COM objects left by the last filter enumeration. The fields are not set to
-        /// null, so the next enumeration must replace them.
+        /// Releases the COM objects left by the last filter enumeration and clears the fields, so
+        /// a second call (Stop then Close, Close then Open) releases nothing twice.
         /// </summary>
         private void ClearFilters()
         {
@@ -234,6 +237,8 @@ namespace MelvoVex.LaMP
                 }
             }
             if (enumFilters != null) Marshal.ReleaseComObject(enumFilters);
+            filters = null;
+            enumFilters = null;
         }
 
         public void Pause()
@@ -350,7 +355,9 @@ namespace MelvoVex.LaMP
             // Mouse and keyboard input on the video window is routed to the panel, so its handlers
             // keep working over the picture.
             hr = this.videoWindow.put_MessageDrain(ctrlParentVideo.Handle);
-            DsError.ThrowExceptionForHR(hr);
+            // E_NOINTERFACE: the graph has no video renderer, so the file is audio only.
+            if (hr == unchecked((int)0x80004002)) this.isAudioOnly = true;
+            else DsError.ThrowExceptionForHR(hr);
 
             this.basicAudio = this.graphBuilder as IBasicAudio;
 
@@ -389,8 +396,8 @@ namespace MelvoVex.LaMP
             int hr = 0;
             int wVideo, hVideo;
             // Returns 1, which is not a failure code, so callers that check for errors go on when
-            // there is no video interface.
-            if (this.basicVideo == null) return 1;
+            // there is no video interface or no video.
+            if (this.basicVideo == null || this.isAudioOnly) return 1;
             hr = this.basicVideo.GetVideoSize(out wVideo, out hVideo);
             // This HRESULT is returned unchanged so the caller's error check handles it.
             if (hr == unchecked((int)0x80040215)) return hr;
@@ -582,6 +589,7 @@ namespace MelvoVex.LaMP
                             hr = iss.Count(out cStreams);
                             DirectShowLib.DsError.ThrowExceptionForHR(hr);
 
+                            bool disableSubIt = false;
                             for (int iStream = 0; iStream < cStreams; iStream++)
                             {
                                 AMStreamTrack isst = new AMStreamTrack(iss);
@@ -625,12 +633,12 @@ namespace MelvoVex.LaMP
                                 {
                                     // Group 2 subtitle streams are turned on unless their name
                                     // starts with "s:" or appears in the video path. "No
-                                    // subtitles" is always turned on.
+                                    // subtitles" is always turned on, and after it no later
+                                    // stream of this filter is.
                                     isst.kindOfStream = KindOfStream.Sub_2;
                                     isst.indexTrack = iStream;
                                     isst.nameTrack = strName;
                                     string strNameLow = strName.ToLowerInvariant();
-                                    bool disableSubIt = false;
                                     if (!disableSubIt && strName.Length > 0 && !strNameLow.StartsWith("s:"))
                                     {
                                         if (strNameLow == "no subtitles")
@@ -846,7 +854,8 @@ namespace MelvoVex.LaMP
             {
                 // The volume is only stored when it can be read; if reading fails, mute is skipped
                 // so the stored value is never overwritten with garbage.
-                hr = this.basicAudio.get_Volume(out savedVolume);
+                int cur_v;
+                hr = this.basicAudio.get_Volume(out cur_v);
                 if (hr == -1)
                 {
                     return;
@@ -855,6 +864,8 @@ namespace MelvoVex.LaMP
                 {
                     return;
                 }
+                // A second mute reads the silent level; the volume saved by the first is kept.
+                if (cur_v > -10000) savedVolume = cur_v;
                 // -10000 is the lowest value accepted by put_Volume, so the sound is silent.
                 hr = this.basicAudio.put_Volume(-10000);
             }

@@ -1,7 +1,9 @@
 // Stand-in for DirectShowLib, the .NET interop library of DirectShow (a Windows renderer that this
 // machine lacks). Only the types and members FilePlayer uses. FilterGraph plays no picture or
 // sound: it keeps what the player sets and moves its position with the clock while running.
-// Every file it renders reports a fixed video size of 640 x 360 and a fixed duration of 120 s.
+// Every file it renders reports a fixed video size of 640 x 360 and a fixed duration of 120 s,
+// except an audio file (.mp3, .wav, .wma): its graph has no video renderer, so the video window
+// and video size calls answer E_NOINTERFACE, as DirectShow's do.
 // EnumFilters fails (E_NOTIMPL): it hands out no filters, since FilePlayer releases them with
 // Marshal.ReleaseComObject, which throws for any object where there is no COM.
 using System;
@@ -143,6 +145,7 @@ namespace DirectShowLib
     {
         const int S_OK = 0;
         const int E_NOTIMPL = unchecked((int)0x80004001);
+        const int E_NOINTERFACE = unchecked((int)0x80004002);
         const int E_FAIL = unchecked((int)0x80004005);
         const int VFW_E_NOT_FOUND = unchecked((int)0x80040216);
 
@@ -153,6 +156,7 @@ namespace DirectShowLib
         public enum GraphState { Stopped, Paused, Running }
 
         public string FileName { get; private set; }
+        public bool AudioOnly { get; private set; }
         public GraphState State { get; private set; }
         public int Volume { get; private set; }
         public IntPtr Owner { get; private set; }
@@ -190,6 +194,7 @@ namespace DirectShowLib
             if (string.IsNullOrEmpty(lpcwstrFile) || !File.Exists(lpcwstrFile))
                 return VFW_E_NOT_FOUND;
             FileName = lpcwstrFile;
+            AudioOnly = Array.IndexOf(new[] { ".mp3", ".wav", ".wma" }, Path.GetExtension(lpcwstrFile).ToLowerInvariant()) >= 0;
             return S_OK;
         }
 
@@ -235,14 +240,15 @@ namespace DirectShowLib
             return S_OK;
         }
 
-        public int put_Visible(OABool visible) { Visible = visible != OABool.False; return S_OK; }
-        public int put_Owner(IntPtr owner) { Owner = owner; return S_OK; }
-        public int put_MessageDrain(IntPtr drain) { MessageDrain = drain; return S_OK; }
-        public int get_MessageDrain(out IntPtr drain) { drain = MessageDrain; return S_OK; }
-        public int put_WindowStyle(WindowStyle style) { Style = style; return S_OK; }
+        public int put_Visible(OABool visible) { if (AudioOnly) return E_NOINTERFACE; Visible = visible != OABool.False; return S_OK; }
+        public int put_Owner(IntPtr owner) { if (AudioOnly) return E_NOINTERFACE; Owner = owner; return S_OK; }
+        public int put_MessageDrain(IntPtr drain) { if (AudioOnly) return E_NOINTERFACE; MessageDrain = drain; return S_OK; }
+        public int get_MessageDrain(out IntPtr drain) { drain = MessageDrain; return AudioOnly ? E_NOINTERFACE : S_OK; }
+        public int put_WindowStyle(WindowStyle style) { if (AudioOnly) return E_NOINTERFACE; Style = style; return S_OK; }
 
         public int SetWindowPosition(int left, int top, int width, int height)
         {
+            if (AudioOnly) return E_NOINTERFACE;
             WindowPosition = new System.Drawing.Rectangle(left, top, width, height);
             return S_OK;
         }
@@ -250,11 +256,11 @@ namespace DirectShowLib
         public int get_FullScreenMode(out OABool fullScreenMode)
         {
             fullScreenMode = FullScreen ? OABool.True : OABool.False;
-            return S_OK;
+            return AudioOnly ? E_NOINTERFACE : S_OK;
         }
 
-        public int put_FullScreenMode(OABool fullScreenMode) { FullScreen = fullScreenMode != OABool.False; return S_OK; }
-        public int SetWindowForeground(OABool focus) { return S_OK; }
+        public int put_FullScreenMode(OABool fullScreenMode) { if (AudioOnly) return E_NOINTERFACE; FullScreen = fullScreenMode != OABool.False; return S_OK; }
+        public int SetWindowForeground(OABool focus) { return AudioOnly ? E_NOINTERFACE : S_OK; }
 
         /// <summary>
         /// Volume in hundredths of a decibel, -10000 (silence) to 0 (full).
@@ -270,9 +276,9 @@ namespace DirectShowLib
 
         public int GetVideoSize(out int pWidth, out int pHeight)
         {
-            pWidth = VideoWidth;
-            pHeight = VideoHeight;
-            return S_OK;
+            pWidth = AudioOnly ? 0 : VideoWidth;
+            pHeight = AudioOnly ? 0 : VideoHeight;
+            return AudioOnly ? E_NOINTERFACE : S_OK;
         }
 
         /// <summary>

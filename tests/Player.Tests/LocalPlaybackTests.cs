@@ -92,7 +92,25 @@ namespace MelvoVex.LaMP.Tests
             player.mediaPathOrID = movie;
             player.Open();
             Assert.Equal(PlayState.Opened, player.currentState);
-            Assert.Equal(new[] { "open " + movie, "play", "pause", "stop", "close", "open " + movie }, events);
+            // Open on an open clip closes it and opens the same file again.
+            player.Open();
+            Assert.Equal(120000, player.GetDuration());
+            Assert.Equal(new[] { "open " + movie, "play", "pause", "stop", "close", "open " + movie, "close", "open " + movie }, events);
+        }
+
+        [Fact]
+        public void AudioFileOpensAndPlaysWithoutAVideoWindow()
+        {
+            var player = new FilePlayer(null, panel, Write("song.mp3", "x"));
+            player.Open();
+            Assert.Equal(PlayState.Opened, player.currentState);
+            player.ResizeVideoByControl(new Size(400, 400));
+            Assert.Equal(new Size(800, 600), panel.ClientSize); // no video to fit
+            player.Play();
+            Assert.Equal(PlayState.Running, player.currentState);
+            player.SetFullScreen(true);
+            player.Close();
+            Assert.Equal(PlayState.None, player.currentState);
         }
 
         [Fact]
@@ -146,6 +164,11 @@ namespace MelvoVex.LaMP.Tests
             Assert.Equal(TimeSpan.FromSeconds(3), frames[0].endPosition);
             Assert.Equal(TimeSpan.FromSeconds(6), frames[1].endPosition);
             Assert.Equal("Second", frames[1].text.Trim());
+
+            // A cue may start at zero.
+            frames = SubSrt.ReadSrtFile(Write("z.srt", "1\n00:00:00,000 --> 00:00:01,000\nFirst\n\n"));
+            Assert.Equal(TimeSpan.Zero, frames[0].startPosition);
+            Assert.Equal("First", frames[0].text.Trim());
         }
 
         [Fact]
