@@ -36,7 +36,7 @@ namespace MelvoVex.LaMP
                     {//00:01:15,096 --> 00:01:16,476
                         initialized = true;
                         string strLine = readLine;
-                        startTime = TimeSpan.Zero;
+                        startTime = TimeSpan.MinValue;
                         if (strLine == null) continue;
                         if (strLine.Length == 0) continue;
 
@@ -86,9 +86,9 @@ namespace MelvoVex.LaMP
 
                         readLine = Subtitle.PrepareText(readLine);
 
-                        // A cue whose start parses as zero never gets text here, because zero is
-                        // also the value that marks "no cue yet".
-                        if (startTime != TimeSpan.Zero)
+                        // MinValue marks a timing line that gave no cue; its text lines are
+                        // skipped. A cue may start at zero.
+                        if (startTime != TimeSpan.MinValue)
                         {
                             // Text is attached by cap_num, which only grows when a cue is added,
                             // so it always points at the last cue in subFrames.
@@ -154,11 +154,13 @@ namespace MelvoVex.LaMP
                 Trace.TraceWarning("DownloadSub: id_sub is not valid: '{0}'.", id_sub);
                 return yTSubFrames;
             }
-            Uri searchUri = new Uri("http://video.google.com/timedtext?v=" + id_video + "&type=track&lang=" + lang_code + "&name=" + lang_default_name
+            Uri searchUri = new Uri("http://video.google.com/timedtext?v=" + id_video + "&type=track&lang=" + Uri.EscapeDataString(lang_code) + "&name=" + Uri.EscapeDataString(lang_default_name)
                 , UriKind.Absolute);
             HttpWebRequest webreq = (HttpWebRequest)WebRequest.Create(searchUri);
-            HttpWebResponse webres = (HttpWebResponse)webreq.GetResponse();
-            string xmlSub = new StreamReader(webres.GetResponseStream(), Encoding.UTF8).ReadToEnd();
+            string xmlSub;
+            using (HttpWebResponse webres = (HttpWebResponse)webreq.GetResponse())
+            using (StreamReader reader = new StreamReader(webres.GetResponseStream(), Encoding.UTF8))
+                xmlSub = reader.ReadToEnd();
             if (string.IsNullOrEmpty(xmlSub))
             {
                 Trace.TraceWarning("empty xmlSub");
@@ -221,6 +223,10 @@ namespace MelvoVex.LaMP
                 catch (Exception e_readfull)
                 {
                     Trace.TraceWarning("strXml = sr.ReadToEnd exception: " + e_readfull.Message);
+                }
+                finally
+                {
+                    if (sr != null) sr.Close();
                 }
                 Trace.TraceWarning("Deserialize YTSubFrames from file exception: " + path_subXml + Environment.NewLine + strXml + Environment.NewLine + e_des.ToString());
                 if (fs != null) fs.Close();

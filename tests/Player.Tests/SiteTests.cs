@@ -160,10 +160,19 @@ namespace MelvoVex.LaMP.Tests
 
                     File.WriteAllText(cache, File.ReadAllText(cache).Replace("Сначала", "Cached"));
                     Assert.StartsWith("Cached", player.GetSubFrames(id_sub, TimeSpan.Zero)[0].text);
+
+                    // Each download lets its connection go, so later ones are not held up.
+                    for (int i = 0; i < 2; i++)
+                        foreach (string lang in new[] { "en", "de", "ru" })
+                        {
+                            File.Delete(Path.Combine(Globals.appData.YTSubtitleFolderPath, "kT5vQm2Lw8e." + lang + Globals.extYTSub));
+                            Assert.NotEmpty(player.GetSubFrames(new KeyValuePair<string, SubStoreType>(lang, SubStoreType.YT_CC), TimeSpan.Zero));
+                        }
                 }
                 finally
                 {
-                    File.Delete(cache);
+                    foreach (string lang in new[] { "en", "de", "ru" })
+                        File.Delete(Path.Combine(Globals.appData.YTSubtitleFolderPath, "kT5vQm2Lw8e." + lang + Globals.extYTSub));
                 }
             }
         }
