@@ -107,16 +107,16 @@ namespace MelvoVex.LaMP
             List<DateTime> listOfDates = new List<DateTime>(dates.Keys);
 
             cboCalendar.Items.Clear();
-            // Only the first maxLenShowOnDate entries of the ascending list are taken, which are
-            // the oldest dates. For example, 150 distinct dates give len = 100, so indices 0..99
-            // are shown and the 50 newest are left out.
+            // Only the last maxLenShowOnDate entries of the ascending list are taken, which are
+            // the newest dates. For example, 150 distinct dates give len = 100, so indices 50..149
+            // are shown and the 50 oldest are left out.
             Int32 len = (listOfDates.Count >= maxLenShowOnDate) ? maxLenShowOnDate : listOfDates.Count;
             // The drop-down is reset to the designer's "show all" item and its separator before
             // the date items are appended, so refilling never duplicates entries.
             PrepareMenuItem();
             // Walking backwards adds the dates newest-first, so index 0 of cboCalendar is the
             // latest date within the shown range.
-            for (Int32 i = len - 1; i >= 0; i--)
+            for (Int32 i = listOfDates.Count - 1; i >= listOfDates.Count - len; i--)
             {
                 DateFilter dtFilter = new DateFilter(listOfDates[i]);
                 cboCalendar.Items.Add(dtFilter);
@@ -405,6 +405,7 @@ namespace MelvoVex.LaMP
                 // over the original file path, not to a new file.
                 AddOrEditFokAndListViewRow(frmYTRecord.ytv, YTRecordAction.Edit, ((YTVideo)lvVideo.SelectedItems[0].Tag).local_path);
             }
+            frmYTRecord.Dispose();
             frmYTRecord = null;
         }
 
@@ -431,6 +432,7 @@ namespace MelvoVex.LaMP
             {
                 AddYtvFromFormDownloadYT(frmYTRecord.ytv);
             }
+            frmYTRecord.Dispose();
             frmYTRecord = null;
         }
 
@@ -947,17 +949,17 @@ namespace MelvoVex.LaMP
 
         private void lvVideo_KeyDown(object sender, KeyEventArgs e)
         {
-            // Ctrl+Alt+Shift+Backspace clears the published flag on the selected clips. It stops
-            // at the first clip that is not published, so clips earlier in the selection stay
-            // changed.
+            // Ctrl+Alt+Shift+Backspace clears the published flag on the selected clips and saves
+            // each cleared clip; clips that are not published are passed over.
             if (e.Control && e.Alt && e.Shift && e.KeyCode == Keys.Back)
             {
                 if (lvVideo.FocusedItem == null || lvVideo.SelectedItems.Count == 0) return;
                 foreach (ListViewItem lvItem in lvVideo.SelectedItems)
                 {
                     YTVideo ytv = (YTVideo)lvItem.Tag;
-                    if (!ytv.published) return;
+                    if (!ytv.published) continue;
                     ytv.published = false;
+                    ytv.SerializeYTVideoToFile(ytv.local_path);
                 }
                 btnSaveToLamp.Enabled = true;
             }
@@ -1131,6 +1133,7 @@ namespace MelvoVex.LaMP
                     AddYtvFromFormDownloadYT(ytv);
                 }
             }
+            frmYTList.Dispose();
             frmYTList = null;
         }
 
@@ -1140,8 +1143,8 @@ namespace MelvoVex.LaMP
             if (ytv.id_video.Length > 0)
             {
                 Boolean currentRecord = false;
-                // Only rows currently shown are searched, so a clip hidden by the filter is not
-                // found here and is added as a new record.
+                // Only rows currently shown are searched here; a clip hidden by the filter is
+                // found in ytvList below.
                 foreach (ListViewItem item in lvVideo.Items)
                 {
                     YTVideo record = (YTVideo)item.Tag;
@@ -1153,6 +1156,14 @@ namespace MelvoVex.LaMP
                         lvVideo.MultiSelect = true;
                         break;
                     }
+                }
+                // A stored clip without a row gets its row back, selected, so it is asked about
+                // and overwritten like a shown one instead of being added a second time.
+                Int32 iStored = GetYtvListIndex(ytv.id_video);
+                if (!currentRecord && iStored > -1)
+                {
+                    AddOrEditListViewRow(ytvList[iStored], YTRecordAction.Add);
+                    currentRecord = true;
                 }
                 if (currentRecord)
                 {

@@ -55,8 +55,8 @@ namespace MelvoVex.LaMP.Tests
         {
             if (form != null && !form.IsDisposed)
                 form.Dispose();
-            foreach (YTVideo ytv in clips.Values)
-                File.Delete(Path.Combine(Globals.appData.YTVideoListFolderPath, ytv.id_video + Globals.extFOK));
+            foreach (string path in Directory.GetFiles(Globals.appData.YTVideoListFolderPath, "*" + tag + "*"))
+                File.Delete(path);
         }
 
         frmYouTubeList Open()
@@ -113,6 +113,13 @@ namespace MelvoVex.LaMP.Tests
         [Fact]
         public void OpenListsStoredClipsGroupedByCategoryWithTheirDatesAndLanguages()
         {
+            // 100 older files besides: more dates than the list offers, so only the newest are.
+            for (int days = 11; days <= 110; days++)
+            {
+                string path = Path.Combine(Globals.appData.YTVideoListFolderPath, "old" + days + tag + Globals.extFOK);
+                File.WriteAllText(path, "");
+                File.SetLastWriteTime(path, DateTime.Now.AddDays(-days));
+            }
             Open();
             Assert.Equal("abc", Rows());
             foreach (string key in new[] { "a", "b", "c" })
@@ -225,6 +232,14 @@ namespace MelvoVex.LaMP.Tests
 
                     List<string> msgs = TestUi.WithDialogs(() => Get<ToolStripMenuItem>("btnAdd").PerformClick(), addById);
                     Assert.Equal(new[] { string.Format(Properties.Resources.strFrmYTList_ClipExist, stored.title) }, msgs);
+                    Assert.Single(List.Items.Cast<ListViewItem>(), i => ((YTVideo)i.Tag).id_video == id);
+
+                    // Hidden by the category filter, it is still asked about and listed once.
+                    ComboBox category = Get<ComboBox>("cboCategory");
+                    category.SelectedItem = clips["a"].category;
+                    msgs = TestUi.WithDialogs(() => Get<ToolStripMenuItem>("btnAdd").PerformClick(), addById);
+                    Assert.Equal(new[] { string.Format(Properties.Resources.strFrmYTList_ClipExist, stored.title) }, msgs);
+                    category.SelectedItem = "";
                     Assert.Single(List.Items.Cast<ListViewItem>(), i => ((YTVideo)i.Tag).id_video == id);
                 }
             }
