@@ -349,11 +349,9 @@ namespace MelvoVex.LaMP
 
         protected virtual void OnErrorMedia(ErrorMediaEventArgs eea)
         {
+            currentState = PlayState.Error;
             if (ErrorMediaEvent != null)
-            {
-                currentState = PlayState.Error;
                 ErrorMediaEvent(this, eea);
-            }
         }
 
         protected virtual void OnPlayerStateMedia(StateMediaEventArgs arg)

@@ -39,6 +39,7 @@ namespace MelvoVex.LaMP
             this.from = from;
             this.to = to;
             this.outputText = "";
+            this.error = "";
 
             // Empty text returns "" without calling the service. Text must not be null, because
             // Length is read before the try.

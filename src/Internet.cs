@@ -99,10 +99,12 @@ namespace MelvoVex.LaMP
 
             try
             {
-                // Connects on port 80 and waits at most 1500 ms for the attempt to finish.
+                // Connects on port 80 and waits at most 1500 ms for the attempt to finish. A
+                // finished attempt may have failed: EndConnect throws then.
                 IAsyncResult any = SS.BeginConnect(host, 80, null, null);
                
                 SSresult = any.AsyncWaitHandle.WaitOne(1500, true);
+                if (SSresult) SS.EndConnect(any);
 
                 if (!SSresult) Trace.TraceWarning("SocketConnect not success--" + host);
                 
@@ -134,7 +136,6 @@ namespace MelvoVex.LaMP
                  int timeOut = 1000;
                  reply = pingSender.Send(ip, timeOut, buffer);
                  stat = reply.Status;
-                 pingSender.Dispose();
 
                  if (stat != IPStatus.Success) Trace.TraceInformation("SimplePing--" + ip + ": do not ping: status=" + stat.ToString());
             }
@@ -146,6 +147,7 @@ namespace MelvoVex.LaMP
                     if (reply.Options != null) Trace.TraceError(reply.Options.ToString());
                 }
             }
+            finally { pingSender.Dispose(); }
             return stat;
         }
     }
