@@ -143,7 +143,8 @@ namespace MelvoVex.LaMP.Tests
         [Fact]
         public void YouTubeSubtitlesAreDownloadedOnceAndReadFromTheCache()
         {
-            string cache = Path.Combine(Globals.appData.YTSubtitleFolderPath, "kT5vQm2Lw8e.ru" + Globals.extYTSub);
+            Func<string, string> cacheOf = lang => Path.Combine(Globals.appData.YTSubtitleFolderPath, "kT5vQm2Lw8e." + lang + Globals.extYTSub);
+            string cache = cacheOf("ru");
             File.Delete(cache);
             var id_sub = new KeyValuePair<string, SubStoreType>("ru", SubStoreType.YT_CC);
             using (var frmMain = new FrmMain())
@@ -165,14 +166,14 @@ namespace MelvoVex.LaMP.Tests
                     for (int i = 0; i < 2; i++)
                         foreach (string lang in new[] { "en", "de", "ru" })
                         {
-                            File.Delete(Path.Combine(Globals.appData.YTSubtitleFolderPath, "kT5vQm2Lw8e." + lang + Globals.extYTSub));
+                            File.Delete(cacheOf(lang));
                             Assert.NotEmpty(player.GetSubFrames(new KeyValuePair<string, SubStoreType>(lang, SubStoreType.YT_CC), TimeSpan.Zero));
                         }
                 }
                 finally
                 {
                     foreach (string lang in new[] { "en", "de", "ru" })
-                        File.Delete(Path.Combine(Globals.appData.YTSubtitleFolderPath, "kT5vQm2Lw8e." + lang + Globals.extYTSub));
+                        File.Delete(cacheOf(lang));
                 }
             }
         }
