@@ -19,7 +19,7 @@ namespace MelvoVex.LaMP
         /// <summary>
         /// Move the update date on, so that these clips are not offered again.
         /// </summary>
-        public bool сlosePeriod = false;
+        public bool closePeriod = false;
         private List<ResponseYtvUpdater> entries;
 
         private System.Windows.Forms.Label lblHead;
@@ -63,7 +63,7 @@ namespace MelvoVex.LaMP
                 if (entries[i].selected)
                     selectedCount++;
             }
-            сlosePeriod = chkClosePeriod.Checked;
+            closePeriod = chkClosePeriod.Checked;
         }
 
         #region Windows Form Designer generated code

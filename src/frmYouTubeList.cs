@@ -1081,7 +1081,7 @@ namespace MelvoVex.LaMP
                     }
                     // The update date moves forward only when the dialog closed the period and the
                     // download did not throw.
-                    if (frmUpd.сlosePeriod)
+                    if (frmUpd.closePeriod)
                     {
                         //подвинуть дату обновления при успешном закрытии периода
                         Globals.ii.dt_ytv_update = DateTime.UtcNow;

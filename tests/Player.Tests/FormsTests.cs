@@ -28,7 +28,7 @@ namespace MelvoVex.LaMP.Tests
             Assert.Equal(DialogResult.OK, r);
             Assert.Equal(new[] { false, true, false }, Program.lampUpdater.ytvResponse.Select(x => x.selected));
             Assert.Equal(1, f.selectedCount);
-            Assert.False(f.сlosePeriod);
+            Assert.False(f.closePeriod);
         }
 
         [Theory, InlineData(false), InlineData(true)]
