@@ -386,13 +386,12 @@ namespace MelvoVex.LaMP
 
         /// <summary>
         /// Fits the video into the panel while keeping its aspect ratio, resizes and centers the
-        /// panel, then places the renderer window in it. The names are crossed: wParent holds the
-        /// height and hParent the width. For a 1280x720 video and an 800x600 panel, width is capped
-        /// to 800 and height becomes 450, giving x = 0 and y = 75.
+        /// panel, then places the renderer window in it. For a 1280x720 video and an 800x600 panel,
+        /// width is capped to 800 and height becomes 450, giving x = 0 and y = 75.
         /// </summary>
         private int InitVideoWindow(System.Drawing.Size ctrlParentSize)
         {
-            int wParent = ctrlParentSize.Height; int hParent = ctrlParentSize.Width;
+            int wParent = ctrlParentSize.Width; int hParent = ctrlParentSize.Height;
             int hr = 0;
             int wVideo, hVideo;
             // Returns 1, which is not a failure code, so callers that check for errors go on when
@@ -401,23 +400,23 @@ namespace MelvoVex.LaMP
             hr = this.basicVideo.GetVideoSize(out wVideo, out hVideo);
             // This HRESULT is returned unchanged so the caller's error check handles it.
             if (hr == unchecked((int)0x80040215)) return hr;
-            if (wVideo > hParent) { int t = wVideo; wVideo = hParent; hVideo = (int)(hVideo * (hParent / (double)t)); }
-            if (hVideo > wParent) { int t = hVideo; hVideo = wParent; wVideo = (int)(wVideo * (wParent / (double)t)); }
+            if (wVideo > wParent) { int t = wVideo; wVideo = wParent; hVideo = (int)(hVideo * (wParent / (double)t)); }
+            if (hVideo > hParent) { int t = hVideo; hVideo = hParent; wVideo = (int)(wVideo * (hParent / (double)t)); }
 
             // A video smaller than the panel in both directions is scaled up on the side that is
             // closer to the panel's edge, so it fills that side.
-            if (wVideo < hParent && hVideo < wParent)
+            if (wVideo < wParent && hVideo < hParent)
             {
-                if ((wVideo / (double)hParent) > (hVideo / (double)wParent))
+                if ((wVideo / (double)wParent) > (hVideo / (double)hParent))
                 {
-                    int t = wVideo; wVideo = hParent; hVideo = (int)(hVideo * (hParent / (double)t));
+                    int t = wVideo; wVideo = wParent; hVideo = (int)(hVideo * (wParent / (double)t));
                 }
                 else
                 {
-                    int t = hVideo; hVideo = wParent; wVideo = (int)(wVideo * (wParent / (double)t));
+                    int t = hVideo; hVideo = hParent; wVideo = (int)(wVideo * (hParent / (double)t));
                 }
             }
-            int x = (hParent - wVideo) / 2; int y = (wParent - hVideo) / 2;
+            int x = (wParent - wVideo) / 2; int y = (hParent - hVideo) / 2;
 
             ctrlParentSize = new Size(wVideo, hVideo);
             this.ctrlParentVideo.ClientSize = ctrlParentSize;
