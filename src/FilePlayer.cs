@@ -547,8 +547,7 @@ namespace MelvoVex.LaMP
                     {
                         try
                         {
-                            IBaseFilter vobsub = (IBaseFilter)filters[0];
-                            IDirectVobSub ivobsub = (vobsub as IDirectVobSub);
+                            IDirectVobSub ivobsub = filters[0] as IDirectVobSub;
                             if (ivobsub != null)
                                 ivobsub.put_HideSubtitles(true);
                         }
@@ -770,8 +769,7 @@ namespace MelvoVex.LaMP
                 string[] filesSrt = Directory.GetFiles(Path.GetDirectoryName(mediaPathOrID), match);
                 foreach (string itSrt in filesSrt)
                 {
-                    KeyValuePair<string, SubStoreType> itKVP = new KeyValuePair<string, SubStoreType>(itSrt, SubStoreType.Srt);
-                    lstPathSubtitles.Add(itKVP);
+                    lstPathSubtitles.Add(new KeyValuePair<string, SubStoreType>(itSrt, SubStoreType.Srt));
                 }
             }
             return lstPathSubtitles;
@@ -793,8 +791,7 @@ namespace MelvoVex.LaMP
                 return -1;
             }
 
-            int volume = ConvertFilePlayerVolumeToPercent(cur_v);
-            return volume;
+            return ConvertFilePlayerVolumeToPercent(cur_v);
         }
 
         public void SetVolume(int volume_percent)
@@ -804,8 +801,7 @@ namespace MelvoVex.LaMP
             if ((this.graphBuilder == null) || (this.basicAudio == null))
                 return;
 
-            int new_v = ConvertPercentVolumeToFilePlayer(volume_percent);
-            hr = this.basicAudio.put_Volume(new_v);
+            hr = this.basicAudio.put_Volume(ConvertPercentVolumeToFilePlayer(volume_percent));
 
         }
 
@@ -824,8 +820,7 @@ namespace MelvoVex.LaMP
         /// </summary>
         private int ConvertFilePlayerVolumeToPercent(int volume_player)
         {
-            int volume_percent = ((volume_player + 4000) / 40); ;
-            return volume_percent;
+            return (volume_player + 4000) / 40;
         }
 
         /// <summary>
@@ -833,8 +828,7 @@ namespace MelvoVex.LaMP
         /// </summary>
         private int ConvertPercentVolumeToFilePlayer(int volume_percent)
         {
-            int volume_player = (volume_percent * 40) - 4000;
-            return volume_player;
+            return (volume_percent * 40) - 4000;
         }
 
         /// <summary>
@@ -952,8 +946,7 @@ namespace MelvoVex.LaMP
 
         public override string ToString()
         {
-            string res = "(" + enabledTrack + ")" + indexTrack.ToString() + ":" + kindOfStream.ToString() + ": " + nameTrack;
-            return res;
+            return "(" + enabledTrack + ")" + indexTrack.ToString() + ":" + kindOfStream.ToString() + ": " + nameTrack;
         }
     }
 }

@@ -169,8 +169,7 @@ namespace MelvoVex.LaMP
             try
             {
                 XmlSerializer ser = new XmlSerializer(typeof(YTSubFrames));
-                StringReader sqReader = new StringReader(xmlSub);
-                yTSubFrames = (YTSubFrames)ser.Deserialize(sqReader);
+                yTSubFrames = (YTSubFrames)ser.Deserialize(new StringReader(xmlSub));
                 yTSubFrames.PrepareTexts();
             }
             catch (Exception eser)
@@ -431,9 +430,8 @@ namespace MelvoVex.LaMP
             List<string> video_store = new List<string>();
             if (System.IO.Directory.Exists(Globals.appData.YTVideoListFolderPath))
             {
-                string[] ar_read_pathes = System.IO.Directory.GetFiles(Globals.appData.YTVideoListFolderPath, "*" + Globals.extFOK,
-                    System.IO.SearchOption.TopDirectoryOnly);
-                video_store.AddRange(ar_read_pathes);
+                video_store.AddRange(System.IO.Directory.GetFiles(Globals.appData.YTVideoListFolderPath, "*" + Globals.extFOK,
+                    System.IO.SearchOption.TopDirectoryOnly));
             }
             return video_store;
         }

@@ -60,8 +60,7 @@ namespace MelvoVex.LaMP
 						{
 								// The ID is lang_code, or lang_code.name when name is set: "en" or
 								// "en.Director".
-								string ret = lang_code + (name.Length > 0 ? "." + name : "");
-								return ret;
+								return lang_code + (name.Length > 0 ? "." + name : "");
 						}
 				}
 
@@ -102,8 +101,7 @@ namespace MelvoVex.LaMP
 						// formatted as 2 min 5 s.
 						string ret = dur;
 						int dur_int = 0;
-						bool parse_res = Int32.TryParse(dur, out dur_int);
-						if (parse_res)
+						if (Int32.TryParse(dur, out dur_int))
 								ret = Utilities.TimeSpanString(TimeSpan.FromSeconds(dur_int));
 						return ret;
 				}
@@ -112,8 +110,7 @@ namespace MelvoVex.LaMP
 						// -1 means dur is missing or not an integer. 125 seconds gives 125000.
 						int ret = -1;
 						int dur_int = 0;
-						bool parse_res = Int32.TryParse(dur, out dur_int);
-						if (parse_res)
+						if (Int32.TryParse(dur, out dur_int))
 								ret = dur_int * 1000;
 						return ret;
 				}
@@ -201,7 +198,7 @@ namespace MelvoVex.LaMP
 												// The CultureInfo is built only to validate the
 												// code: an unknown or malformed code throws, and
 												// that entry is dropped.
-												CultureInfo ci = new CultureInfo(lang_code.Trim());
+												new CultureInfo(lang_code.Trim());
 										}
 										catch (Exception e)
 										{
@@ -474,8 +471,7 @@ namespace MelvoVex.LaMP
 								if (including == SubIncluding.OnlyExcluded && ds.included)
 										continue;
 
-								string subID = ds.GetSubID();
-								subIDs.Add(subID);
+								subIDs.Add(ds.GetSubID());
 						}
 						return subIDs;
 				}
@@ -528,10 +524,9 @@ namespace MelvoVex.LaMP
 								if (including == SubIncluding.OnlyExcluded && ds.included)
 										continue;
 
-								string subID = ds.GetSubID();
 								// Compares only the language part, case-insensitively, so "EN.x"
 								// matches "en".
-								if (GetLangFromIdSub(subID).ToLower() == subLang_code.ToLower())
+								if (GetLangFromIdSub(ds.GetSubID()).ToLower() == subLang_code.ToLower())
 								{
 										found = true;
 										break;

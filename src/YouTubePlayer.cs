@@ -250,8 +250,7 @@ namespace MelvoVex.LaMP {
 			if(ytv != null) {
 				var subsIds = ytv.GetSubtitlesIDs(YTVideo.SubIncluding.OnlyIncluded);
 				foreach(string s in subsIds) {
-					var kv1 = new KeyValuePair<string, SubStoreType>(s, SubStoreType.YT_CC);
-					pathSubs.Add(kv1);
+					pathSubs.Add(new KeyValuePair<string, SubStoreType>(s, SubStoreType.YT_CC));
 				}
 			}
 
@@ -440,8 +439,7 @@ namespace MelvoVex.LaMP {
 			if(webFilmControl.Document == null)
 				return 0;
 
-			int vol = (int)webFilmControl.Document.InvokeScript("getVolume");
-			return vol;
+			return (int)webFilmControl.Document.InvokeScript("getVolume");
 		}
 
 		public void ResizeVideoByControl( Size ctrlParentSize, int deltaTop ) {

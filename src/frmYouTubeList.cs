@@ -375,8 +375,7 @@ namespace MelvoVex.LaMP
             Int32 found = -1;
             for (Int32 i = 0; i < ytvList.Count; i++)
             {
-                YTVideo c_ytv = ytvList[i];
-                if (c_ytv.id_video == id_video)
+                if (ytvList[i].id_video == id_video)
                 {
                     found = i;
                     break;
@@ -828,8 +827,7 @@ namespace MelvoVex.LaMP
             myReq.Timeout = 15 * 1000; //15 сек.
             myReq.Headers.Add("Pragma", "no-cache");
             InstallInfoFile ii = Globals.ii;
-            String ua = ii.id_install;
-            myReq.Headers.Add("id_install", ua);
+            myReq.Headers.Add("id_install", ii.id_install);
 
             // The poster name is cut to 25 characters. For example, a 30-character name sends its
             // first 25.
