@@ -542,8 +542,8 @@ namespace MelvoVex.LaMP
                     DirectShowLib.DsError.ThrowExceptionForHR(hr);
                     Guid GU;
                     filters[0].GetClassID(out GU);
-                    string tmp = FI.achName.ToLowerInvariant();
-                    if (tmp.Contains("directvobsub"))
+                    string filterName = FI.achName.ToLowerInvariant();
+                    if (filterName.Contains("directvobsub"))
                     {
                         try
                         {
@@ -559,7 +559,7 @@ namespace MelvoVex.LaMP
 
                     // need from dll ffdshow.tlb class FFDShowAPI : https://forum.videohelp.com/threads/367364-Disable-huge-subtitle-text-caused-by-decoder-upscaling-(ffdshow-set-to-UI-opaque-subs)
 
-                    if ((tmp == "ffdshow video decoder") || (tmp == "ffdshow raw video filter"))
+                    if ((filterName == "ffdshow video decoder") || (filterName == "ffdshow raw video filter"))
                     {
                         try
                         {
