@@ -186,7 +186,7 @@ namespace MelvoVex.LaMP
 						{
 								//http://www.youtube.com/api/timedtext?type=list&v=wPUvy28n7ro&asrs=1 - list subtitles
 								ytsTracks = YTSubTracks.DownloadSubTrackList(id_video);
-								ytv.descOfSubtitles = TrackSubList2DeskOfSub(ytsTracks.tracks);
+								ytv.descOfSubtitles = TrackSubList2DescOfSub(ytsTracks.tracks);
 								// Iterates backwards so RemoveAt does not shift entries that are
 								// still to be checked.
 								for (int ds_i = ytv.descOfSubtitles.Count - 1; ds_i >= 0; ds_i--)
@@ -447,7 +447,7 @@ namespace MelvoVex.LaMP
 								subs = subs.Remove(subs.Length - delim.Length);
 						return subs;
 				}
-				internal static List<DescOfSubtitle> TrackSubList2DeskOfSub(YTSubTrack[] tracks)
+				internal static List<DescOfSubtitle> TrackSubList2DescOfSub(YTSubTrack[] tracks)
 				{
 						List<DescOfSubtitle> lds = new List<DescOfSubtitle>();
 						foreach (YTSubTrack tr in tracks)
